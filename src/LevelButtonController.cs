@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour is attached here.
+/// </summary>
+public class LevelButtonController : MonoBehaviour {
+	
+	
+
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}
