@@ -110,8 +110,7 @@ public class GameOverController : MonoBehaviour {
 			}
 		}
 		
-		// Only the Milliseconds component of the span feeds the timer. A frame gap of 1.2 s adds
-		// 0.2.
+		// The whole time since the last frame feeds the timer. A frame gap of 1.2 s adds 1.2.
 		System.TimeSpan diff = System.DateTime.Now - lastUpdateTime;
 		
 		// Keeps the group hidden on the first frame after Start. After that, only Show changes
@@ -128,7 +127,7 @@ public class GameOverController : MonoBehaviour {
 			
 			playerRankProgressBar.currentValue = Mathf.Lerp( playerRankProgressBar.currentValue, PlayerData.CurrentProgress, 0.25f );
 		
-			xpAddTimer += diff.Milliseconds / 1000f;
+			xpAddTimer += (float)diff.TotalSeconds;
 			// The XP drain starts only after all four counting steps have run.
 			if( countedStuff[0] && countedStuff[1] && countedStuff[2] && countedStuff[3] ){
 				if( xpAddTimer >= 0.6f ){

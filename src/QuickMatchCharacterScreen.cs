@@ -89,6 +89,14 @@ public class QuickMatchCharacterScreen : MonoBehaviour
 
 	private void showLevelSelection()
 	{
+		GameController.EnableAI = new bool[] { false, !multiplayerSwitch.ToggleValue };
+		GameController.Players = new int[] { p0char, p1char };
+
+		TournamentButton.TournamentActive = false;
+
+		GameController.RoundCount = roundCountSpin.currentValue;
+
+		UnityEngine.Application.LoadLevel( "quickMatchLevelSelection" );
 	}
 
 	private void advance()
