@@ -23,6 +23,9 @@ public class ArenaTests
 	public void KnockoutsWonWithTheJoypadContinueThenRematch()
 	{
 		GameController game = arena( 2 );
+		// The game-over screen's buttons stay hidden and do nothing during the round.
+		Scenes.Tap( Scenes.Find<GameOverController>().continueButton );
+		Assert.Null( Scenes.Find<LoadingScreen>() );
 		Scenes.Fight();
 		Assert.Equal( new[] { 1, 0 }, GameController.Scores );
 		Assert.Equal( new[] { 1, 0 }, GameController.Knockouts );
@@ -57,13 +60,18 @@ public class ArenaTests
 	[Fact]
 	public void WhenTheClockRunsOutTheFighterWithLessHealthLoses()
 	{
-		arena();
+		arena( 3, 100 );
 		GameController.TimeLeft = 0.1f;
 		GameController.RagDolls[0].health = 40f;
 		Assert.True( Scenes.StepUntil( () => GameController.RoundHasEnded ) );
 		Assert.Equal( new[] { 0, 1 }, GameController.Scores );
 		Assert.Equal( new[] { 0, 0 }, GameController.Knockouts );
 		Assert.Equal( "Boxer has been defeated!", Scenes.Find<GameOverController>().mainCaption.text );
+		// Once the round has ended, the AI steers no more.
+		Vector3 head = GameController.RagDolls[1].head.position;
+		Engine.Step();
+		Engine.Step();
+		Assert.Equal( head, GameController.RagDolls[1].head.position );
 	}
 
 	[Fact]

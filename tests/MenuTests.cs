@@ -121,6 +121,16 @@ public class MenuTests
 		Assert.Equal( new[] { false, true }, GameController.EnableAI );
 	}
 
+	public static PlayerStatsView StatsScreen()
+	{
+		PlayerStatsView view = new GameObject().AddComponent<PlayerStatsView>();
+		view.winRatio = Scenes.Node<tk2dTextMesh>( "ratio", view.transform );
+		view.tournamentsCleared = Scenes.Node<tk2dTextMesh>( "cleared", view.transform );
+		view.favoriteCharacter = Scenes.Node<tk2dTextMesh>( "favorite", view.transform );
+		Engine.Step();
+		return view;
+	}
+
 	[Fact]
 	public void StatsScreenShowsFavouriteWinRatioAndTournamentsCleared()
 	{
@@ -135,11 +145,7 @@ public class MenuTests
 		TournamentData.ClearTournament( "Cup" );
 
 		new GameObject().AddComponent<PlayerStats>();
-		PlayerStatsView view = new GameObject().AddComponent<PlayerStatsView>();
-		view.winRatio = Scenes.Node<tk2dTextMesh>( "ratio", view.transform );
-		view.tournamentsCleared = Scenes.Node<tk2dTextMesh>( "cleared", view.transform );
-		view.favoriteCharacter = Scenes.Node<tk2dTextMesh>( "favorite", view.transform );
-		Engine.Step();
+		PlayerStatsView view = StatsScreen();
 		Assert.Equal( "Favorite character: Fencer", view.favoriteCharacter.text );
 		Assert.Equal( "2 matches played\nWin ratio: 50%", view.winRatio.text );
 		Assert.Equal( "1 of 6 tournaments won", view.tournamentsCleared.text );

@@ -32,6 +32,7 @@ public class TournamentTests
 		GameOverController over = Scenes.Find<GameOverController>();
 		Assert.Equal( "CONTINUE", over.continueButton.Caption );
 		Scenes.Tap( over.continueButton );
+		Assert.DoesNotContain( "TOURNAMENT", over.winPointsCaption.text );
 
 		Assert.Equal( "FENCER vs WRESTLER", Scenes.EnterArena().Split( '\n' )[1] );
 		Assert.Equal( "harbour", GameController.Arena );
@@ -41,7 +42,7 @@ public class TournamentTests
 		Assert.EndsWith( "\n+5 FOR THE TOURNAMENT", over.winPointsCaption.text );
 		Assert.Equal( "tournamentMenu", Application.loadedLevelName );
 		Assert.False( TournamentButton.TournamentActive );
-		Assert.Equal( 1, TournamentData.GetClearedTournaments() );
+		Assert.Equal( "1 of 6 tournaments won", MenuTests.StatsScreen().tournamentsCleared.text );
 	}
 
 	[Fact]
@@ -51,7 +52,14 @@ public class TournamentTests
 		Scenes.EnterArena();
 		Assert.True( Scenes.StepUntil( () => GameController.RoundHasEnded, 1800 ) );
 		GameOverController over = Scenes.Find<GameOverController>();
-		Assert.True( Scenes.StepUntil( () => { Thread.Sleep( 20 ); return over.winPointsCaption.text.EndsWith( "TOURNAMENT FAILED!" ); }, 200 ) );
+		// Each of the three steps left is counted on a frame 0.4 s after the last step; here a
+		// frame comes a whole second after the one before.
+		for( int i = 0; i < 3; i++ )
+		{
+			Thread.Sleep( 1000 );
+			Engine.Step();
+		}
+		Assert.EndsWith( "TOURNAMENT FAILED!", over.winPointsCaption.text );
 		Assert.Equal( "RETRY", over.continueButton.Caption );
 
 		Scenes.Tap( over.continueButton );
