@@ -43,13 +43,14 @@ public class GameData : MonoBehaviour {
 		saveDataPath = Application.persistentDataPath + "/settings.dat";
 		if(File.Exists(saveDataPath)) {
 			Debug.Log("Reading savedata from " + saveDataPath);
-			StreamReader sr = new StreamReader(saveDataPath);
-			
-			// This throws if a line is missing or does not parse, for example a file cut short.
-			EffectsVolume = System.Convert.ToSingle( sr.ReadLine() );
-			GoreEnabled = System.Convert.ToBoolean( sr.ReadLine() );
-			
-			sr.Close();
+			using( StreamReader sr = new StreamReader(saveDataPath) ) {
+				
+				// This throws if a line is missing or does not parse, for example a file cut short.
+				// The reader is closed all the same.
+				EffectsVolume = System.Convert.ToSingle( sr.ReadLine() );
+				GoreEnabled = System.Convert.ToBoolean( sr.ReadLine() );
+				
+			}
 		}
 		else {
 			// These defaults apply only when no settings file exists yet.

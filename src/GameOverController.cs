@@ -356,7 +356,7 @@ public class GameOverController : MonoBehaviour {
 	
 	/// <summary>
 	/// Runs any counting steps that have not run yet, then awards all remaining XP at once with one
-	/// star per point. The total is zeroed so later Update frames award nothing more.
+	/// star per point, when XP is allowed. The total is zeroed so later Update frames award nothing more.
 	/// </summary>
 	void addRestOfTheXP(){
 		if( countedStuff[0] == false ){
@@ -411,14 +411,17 @@ public class GameOverController : MonoBehaviour {
 		
 		
 		
-		// AddXP returns true when a level is gained. The popup is then shown by Update.
-		bool levelUpsuccess = PlayerData.AddXP( totalXPGained);					
-		if(levelUpsuccess){
-			levelUpHappened = true;
-		}
-		
-		for(int i=0; i < totalXPGained; i++){
-			((Transform)Object.Instantiate( instance.xpStarPrefab, instance.xpGainedBar.transform.position + new Vector3(Random.Range(-96, 96), Random.Range(-96, 96), 0f), Quaternion.identity )).GetComponent<MoveTo>().target = instance.xpStarTarget;
+		// AddXP returns true when a level is gained. The popup is then shown by Update. Without XP
+		// (a two-player match) nothing is awarded and no stars appear.
+		if( allowXP ){
+			bool levelUpsuccess = PlayerData.AddXP( totalXPGained);					
+			if(levelUpsuccess){
+				levelUpHappened = true;
+			}
+			
+			for(int i=0; i < totalXPGained; i++){
+				((Transform)Object.Instantiate( instance.xpStarPrefab, instance.xpGainedBar.transform.position + new Vector3(Random.Range(-96, 96), Random.Range(-96, 96), 0f), Quaternion.identity )).GetComponent<MoveTo>().target = instance.xpStarTarget;
+			}
 		}
 		
 		totalXPGained = 0;

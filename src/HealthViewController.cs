@@ -47,9 +47,9 @@ public class HealthViewController : MonoBehaviour {
 		
 		healthBar.currentValue = Mathf.Lerp( healthBar.currentValue, hpValue, 0.25f );
 		
-		// The displayed value eases 10% toward the target each frame. The int cast truncates, so
-		// it can stop a point short.
-		hpValue = (int)Mathf.Lerp( hpValue, targetHpValue, 0.1f); 
+		// The displayed value eases 10% toward the target each frame, rounded toward the target so
+		// it reaches it.
+		hpValue = hpValue < targetHpValue ? Mathf.CeilToInt( Mathf.Lerp( hpValue, targetHpValue, 0.1f) ) : (int)Mathf.Lerp( hpValue, targetHpValue, 0.1f); 
 		
 		
 		for(int i=0; i < gemSprites.Length; i++){

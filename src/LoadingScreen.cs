@@ -104,6 +104,8 @@ public class LoadingScreen : MonoBehaviour {
 				errorReport.text = "LOADING..\n" +"An error has been occurred.";
 					
 				errorReport.Commit();
+				// The error stays shown: no level came in, so there is no GUI camera to look for.
+				enabled = false;
 			}	
 		}else if(!Application.isLoadingLevel){
 			

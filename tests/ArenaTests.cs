@@ -5,14 +5,14 @@ using Xunit;
 public class ArenaTests
 {
 	/// <summary>A quick match: Boxer (player 0, on the joypad) against Wrestler (the AI).</summary>
-	static GameController arena( int roundCount = 3, int aiDifficulty = 0 )
+	static GameController arena( int roundCount = 3, int aiDifficulty = 0, bool twoPlayers = false )
 	{
 		Scenes.Boot();
 		Engine.Step();
 		GameController.RoundCount = roundCount;
 		GameController.AIDifficulty = aiDifficulty;
 		GameController.Players = new[] { 0, 1 };
-		GameController.EnableAI = new[] { false, true };
+		GameController.EnableAI = new[] { false, !twoPlayers };
 		GameController.Arena = LoadingScreen.SceneToBeLoaded = "dojo";
 		Application.LoadLevel( "loadingScreen" );
 		Scenes.EnterArena();
@@ -55,6 +55,19 @@ public class ArenaTests
 		Scenes.EnterArena();
 		Assert.Equal( new[] { 0, 0 }, GameController.Scores );
 		Assert.False( GameController.RoundHasEnded );
+	}
+
+	[Fact]
+	public void ATwoPlayerMatchAwardsNoXPEvenWhenRematchedBeforeTheTallyEnds()
+	{
+		arena( 1, 0, true );
+		Scenes.Fight();
+		Engine.Step();
+		GameOverController over = Scenes.Find<GameOverController>();
+		Assert.Equal( "Boxer is victorious!", over.mainCaption.text );
+		Scenes.Tap( over.continueButton );
+		Assert.Equal( "loadingScreen", Application.loadedLevelName );
+		Assert.Equal( 0, PlayerData.ExperiencePoints );
 	}
 
 	[Fact]

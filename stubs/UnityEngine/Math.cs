@@ -82,6 +82,7 @@ namespace UnityEngine
 		public static int Min( int a, int b ) { return Math.Min( a, b ); }
 		public static float Max( float a, float b ) { return Math.Max( a, b ); }
 		public static float Abs( float f ) { return Math.Abs( f ); }
+		public static int CeilToInt( float f ) { return (int)Math.Ceiling( f ); }
 		public static float Sin( float f ) { return (float)Math.Sin( f ); }
 		public static float Atan2( float y, float x ) { return (float)Math.Atan2( y, x ); }
 	}
