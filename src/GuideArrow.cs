@@ -4,7 +4,7 @@ public class GuideArrow : MonoBehaviour {
 	
 	private bool isSet=false;
 	
-	private Vector2 _position;
+	private Vector2 lastDirection;
 	
 	public OnscreenJoypadController joypadController;
 	
@@ -25,16 +25,16 @@ public class GuideArrow : MonoBehaviour {
 		// The arrow points along the stick direction and grows in. With no input, or after the
 		// round ends, it shrinks toward zero.
 		if(joypadController.Direction != Vector2.zero && !GameController.RoundHasEnded ){
-			Vector2 temp = joypadController.Direction.normalized;
+			Vector2 direction = joypadController.Direction.normalized;
 			
-			float angle = Mathf.Atan2( temp.y,temp.x );		
+			float angle = Mathf.Atan2( direction.y,direction.x );		
 		
 	
 			
 			transform.rotation = Quaternion.Euler( 0f, 0f, angle * Mathf.Rad2Deg );
 		
 			
-			_position = temp;
+			lastDirection = direction;
 			
 			transform.localScale = Vector3.Lerp( transform.localScale, Vector3.one, 0.125f );
 		}else{
@@ -43,6 +43,6 @@ public class GuideArrow : MonoBehaviour {
 
 		// This keeps following the head even when shrunk, offset by the last direction that was
 		// not zero.
-		transform.position = joypadController.TargetRagdoll.head.transform.position - joypadController.TargetRagdoll.head.transform.right + new Vector3(_position.x * distanceFromHead, _position.y * distanceFromHead, 0f);
+		transform.position = joypadController.TargetRagdoll.head.transform.position - joypadController.TargetRagdoll.head.transform.right + new Vector3(lastDirection.x * distanceFromHead, lastDirection.y * distanceFromHead, 0f);
 	}
 }

@@ -28,15 +28,15 @@ public class HealthViewController : MonoBehaviour {
 		Debug.Log("Round count is " + gemSprites.Length);
 		for(int i=0; i < GameController.RoundCount; i++){
 				
-			Transform temp = (Transform)Instantiate( scoreCountergemPrefab );
+			Transform gem = (Transform)Instantiate( scoreCountergemPrefab );
 			
-			temp.parent = this.transform;
+			gem.parent = this.transform;
 			// Player 1's gems run leftward and are mirrored, 24 units apart. Gem 2 sits at x =
 			// -48.
-			temp.localPosition = new Vector3( i * 24 * (PlayerIndex == 0 ? 1 : -1), -39, 0f);
-			temp.GetComponent<tk2dSprite>().scale = new Vector3( 0.65f * (PlayerIndex == 0 ? 1 : -1), 0.65f, 0.65f);
+			gem.localPosition = new Vector3( i * 24 * (PlayerIndex == 0 ? 1 : -1), -39, 0f);
+			gem.GetComponent<tk2dSprite>().scale = new Vector3( 0.65f * (PlayerIndex == 0 ? 1 : -1), 0.65f, 0.65f);
 				
-			gemSprites[i] = temp.GetComponent<tk2dSprite>();
+			gemSprites[i] = gem.GetComponent<tk2dSprite>();
 			
 			Debug.Log("Gem created");
 		}

@@ -149,18 +149,18 @@ public class LoadingScreen : MonoBehaviour {
 	void slideCharacters(){
 		
 		if( p0 != null ){
-			Vector3 temp = p0.localPosition;
+			Vector3 position = p0.localPosition;
 			
-			temp.x = Mathf.Lerp( temp.x, 300, 0.125f );
+			position.x = Mathf.Lerp( position.x, 300, 0.125f );
 			
-			p0.transform.localPosition = temp;
+			p0.transform.localPosition = position;
 			
-			temp.x = -temp.x;
-			p1.transform.localPosition = temp;
+			position.x = -position.x;
+			p1.transform.localPosition = position;
 			
-			// temp holds p1's position here, about -300 once done, so this test compares against
+			// Here position is p1's, about -300 once done, so this test compares against
 			// the opposite side.
-			if( Mathf.Abs (temp.x - 300) < 2f )
+			if( Mathf.Abs (position.x - 300) < 2f )
 				slideDone = true;
 			
 		}

@@ -15,13 +15,13 @@ public class MatchSetupController : MonoBehaviour {
 			GameController.EnableAI[i] = true;
 		}
 		
-		int EnabledAis = 0;
+		int humanPlayers = 0;
 		for( int i = 0 ; i < 2; i++){
 			if(!GameController.EnableAI[i])
-				EnabledAis++;
+				humanPlayers++;
 		}
 			
-		if(EnabledAis == 0){
+		if(humanPlayers == 0){
 			StartButton.Disable();
 		}else{
 			if( PlayerData.IsCharacterUnlocked(GameController.Players[0]) && PlayerData.IsCharacterUnlocked(GameController.Players[1]) )
@@ -36,14 +36,14 @@ public class MatchSetupController : MonoBehaviour {
 		
 		joinButtonBlink = Mathf.Sin(Time.timeSinceLevelLoad * 4);
 		
-		bool deactivateStart = false;
+		bool enableStart = false;
 		
 		for( int i = 0 ; i < 2 ; i++ ){
 			// Here a toggle that is on is stored as true. StartGame later stores the inverse.
 			GameController.EnableAI[i] = aiToggles[i].ToggleValue;
 			
 			if(GameController.EnableAI[i]){
-				deactivateStart = true;
+				enableStart = true;
 			}
 
 			
@@ -51,10 +51,10 @@ public class MatchSetupController : MonoBehaviour {
 		
 		// Both chosen characters must be unlocked, whatever the toggles are.
 		if(!PlayerData.IsCharacterUnlocked(GameController.Players[0]) || !PlayerData.IsCharacterUnlocked(GameController.Players[1]) ){
-			deactivateStart = false;
+			enableStart = false;
 		}
 		
-		if(!deactivateStart){
+		if(!enableStart){
 			StartButton.Disable();
 		}else{
 			StartButton.Enable();
@@ -68,11 +68,11 @@ public class MatchSetupController : MonoBehaviour {
 	}
 	
 	public void StartGame () {
-		bool fightHasRound=false;
+		bool hasHumanPlayer=false;
 		
 		for(int i=0; i < 2; i++){
 			if( aiToggles[i].ToggleValue ){
-				fightHasRound=true;
+				hasHumanPlayer=true;
 			}
 			
 			// The toggle is inverted when the match starts, so a toggle that is on means a human
@@ -80,7 +80,7 @@ public class MatchSetupController : MonoBehaviour {
 			GameController.EnableAI[i] = !aiToggles[i].ToggleValue;
 		}
 			
-		if(fightHasRound){
+		if(hasHumanPlayer){
 			LoadingScreen.SceneToBeLoaded = GameController.Arena;
 			Application.LoadLevel("loadingScreen");
 

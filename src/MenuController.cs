@@ -20,16 +20,16 @@ public class MenuController : MonoBehaviour {
 		
 		AdManager.ShowAd();
 		
-		int tutorialFinshed = 1;
+		int tutorialFinished = 1;
 		// Defaults to 0 when the key is missing, which also starts the tutorial.
 		try{
-			tutorialFinshed = PlayerPrefs.GetInt("tutorialFinished");
+			tutorialFinished = PlayerPrefs.GetInt("tutorialFinished");
 		
 		}catch{
-			tutorialFinshed = 0;
+			tutorialFinished = 0;
 		}
 			
-		if( tutorialFinshed == 0 && !PlayerData.SkipTutorial){
+		if( tutorialFinished == 0 && !PlayerData.SkipTutorial){
 			LoadingScreen.IsTutorial = true;
 			Application.LoadLevel("loadingScreen");
 			// Setting this after LoadLevel still works, because the loading scene's Start runs
