@@ -22,8 +22,7 @@ public class GameData : MonoBehaviour {
 	/// a string like "3".
 	/// </summary>
 	public void SetMatchRoundCount (object count) {
-		int newcount = System.Convert.ToInt32( count );
-		GameController.RoundCount = newcount;
+		GameController.RoundCount = System.Convert.ToInt32( count );
 	}
 	
 	/// <summary>
@@ -80,8 +79,7 @@ public class GameData : MonoBehaviour {
 	
 	
 	void SetVolume (object val) {
-		float fvol = System.Convert.ToSingle( val );
-		EffectsVolume = fvol;
+		EffectsVolume = System.Convert.ToSingle( val );
 	}
 	
 	/// <summary>

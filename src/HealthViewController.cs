@@ -14,7 +14,6 @@ public class HealthViewController : MonoBehaviour {
 	
 	public ProgressBarController healthBar;
 	
-	string playerData;
 	
 	
 
@@ -75,8 +74,7 @@ public class HealthViewController : MonoBehaviour {
 		if( hpPercent > 0f && hpPercent < 1f )
 			targetHpValue = 1;
 		
-		playerData = charname;
-		nameText.text = playerData;
+		nameText.text = charname;
 		
 		nameText.Commit();
 	}

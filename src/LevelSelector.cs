@@ -24,9 +24,7 @@ public class LevelSelector : MonoBehaviour {
 	/// The value is a step, usually +1 or -1, given as a boxed number.
 	/// </summary>
 	void changeLevel(object val){
-		int changeval = System.Convert.ToInt32( val );
-		
-		CurrentLevel += changeval;
+		CurrentLevel += System.Convert.ToInt32( val );
 		// Wraps at both ends. With 4 allowed levels, -1 becomes 3 and 4 becomes 0.
 		CurrentLevel = CurrentLevel > AllowedLevels - 1 ? 0 : (CurrentLevel < 0 ? AllowedLevels - 1 : CurrentLevel ) ;
 		

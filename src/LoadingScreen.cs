@@ -22,8 +22,8 @@ public class LoadingScreen : MonoBehaviour {
 	
 	private Camera levelGuiCamera;
 	
-	private volatile Transform p0;
-	private volatile Transform p1;
+	private Transform p0;
+	private Transform p1;
 	
 	private int skipper;
 	
@@ -141,7 +141,7 @@ public class LoadingScreen : MonoBehaviour {
 	public void Hide(){
 		AdManager.HideAd();
 		levelGuiCamera.enabled = true;
-		Destroy( base.gameObject );
+		Destroy( gameObject );
 		ResolutionOverride.UpdateGUICameraResolutions();
 		IsTutorial=false;
 	}
@@ -153,10 +153,10 @@ public class LoadingScreen : MonoBehaviour {
 			
 			position.x = Mathf.Lerp( position.x, 300, 0.125f );
 			
-			p0.transform.localPosition = position;
+			p0.localPosition = position;
 			
 			position.x = -position.x;
-			p1.transform.localPosition = position;
+			p1.localPosition = position;
 			
 			// Here position is p1's, about -300 once done, so this test compares against
 			// the opposite side.

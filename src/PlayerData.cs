@@ -40,7 +40,7 @@ public class PlayerData : MonoBehaviour
 	public static int NextLevelXP { get; set; }
 	public static int GainedXP { get; private set; }
 	public static float CurrentProgress { get { return (float)ExperiencePoints / NextLevelXP; } }
-	public static int CurrentProgressPercent { get { var i = 100.0f * CurrentProgress; return (int)i; } }
+	public static int CurrentProgressPercent { get { return (int)( 100.0f * CurrentProgress ); } }
 	public static string RankName { get { try { return rankNames[Rank]; } catch { return rankNames[rankNames.Count - 1]; } } }
 	public static string GetRankName( int rank ) { try { return rankNames[rank]; } catch { return "no such rank"; } }
 

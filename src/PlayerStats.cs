@@ -120,6 +120,6 @@ public class PlayerStats : MonoBehaviour
 		if( instance.playedMatches == 0 )
 			return "No games played";
 
-		return ( (int)( ( (float)instance.wonMatches / (float)instance.playedMatches ) * 100.0f) ).ToString() + "%";
+		return ( (int)( ( (float)instance.wonMatches / instance.playedMatches ) * 100.0f) ).ToString() + "%";
 	}
 }

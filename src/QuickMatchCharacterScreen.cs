@@ -96,7 +96,7 @@ public class QuickMatchCharacterScreen : MonoBehaviour
 
 		GameController.RoundCount = roundCountSpin.currentValue;
 
-		UnityEngine.Application.LoadLevel( "quickMatchLevelSelection" );
+		Application.LoadLevel( "quickMatchLevelSelection" );
 	}
 
 	private void advance()
@@ -114,12 +114,12 @@ public class QuickMatchCharacterScreen : MonoBehaviour
 
 		LoadingScreen.SceneToBeLoaded = GameController.Arena;
 
-		UnityEngine.Application.LoadLevel( "loadingScreen" );
+		Application.LoadLevel( "loadingScreen" );
 	}
 
 	private void mainMenu()
 	{
-		UnityEngine.Application.LoadLevel( "mainMenu" );
+		Application.LoadLevel( "mainMenu" );
 	}
 
 	private void purchaseCharacter( object charID )

@@ -19,7 +19,7 @@ public class QuickMatchLevelSelection : MonoBehaviour
 
 	private void back()
 	{
-		UnityEngine.Application.LoadLevel( "quickMatchCharacterSelection" );
+		Application.LoadLevel( "quickMatchCharacterSelection" );
 	}
 
 	private void start()
@@ -32,7 +32,7 @@ public class QuickMatchLevelSelection : MonoBehaviour
 
 		LoadingScreen.SceneToBeLoaded = GameController.Arena;
 
-		UnityEngine.Application.LoadLevel( "loadingScreen" );
+		Application.LoadLevel( "loadingScreen" );
 	}
 
 	private void getRounds( GameData.MessageArguments args )

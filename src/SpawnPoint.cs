@@ -18,6 +18,6 @@ public class SpawnPoint : MonoBehaviour
 
 	private void Update()
 	{
-		( (MeshRenderer)GetComponentInChildren<MeshRenderer>() ).material.color = player == PlayerIndex.One ? Color.green : Color.red;
+		GetComponentInChildren<MeshRenderer>().material.color = player == PlayerIndex.One ? Color.green : Color.red;
 	}
 }
